@@ -19,7 +19,7 @@ public class GameEndDropdown : MonoBehaviour {
     void Update() {
     }
 
-    void Destroy() {
+    void OnDestroy() {
         dropdown.onValueChanged.RemoveAllListeners();
     }
 

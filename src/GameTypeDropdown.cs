@@ -16,10 +16,7 @@ public class GameTypeDropdown : MonoBehaviour
         });
 	}
 
-    /// <summary>
-    /// Unity does not call a method named Destroy, so these listeners stay registered.
-    /// </summary>
-    void Destroy()
+    void OnDestroy()
     {
         dropdown.onValueChanged.RemoveAllListeners();       
     }

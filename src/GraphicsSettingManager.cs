@@ -31,6 +31,16 @@ public class GraphicsSettingManager : MonoBehaviour
         // quality level.
         quality.AddOptions(new List<string>(QualitySettings.names));
         quality.value = GameSettings.Quality;
+
+        // Registered after the saved values are shown, so showing them saves and clicks nothing.
+        ssao.onValueChanged.AddListener(SSAOChanged);
+        hdr.onValueChanged.AddListener(HDRChanged);
+        dof.onValueChanged.AddListener(DOFChanged);
+        aa.onValueChanged.AddListener(AAChanged);
+        fxaa.onValueChanged.AddListener(FXAAChanged);
+        bloom.onValueChanged.AddListener(BloomChanged);
+        fog.onValueChanged.AddListener(FogChanged);
+        quality.onValueChanged.AddListener(QualityChanged);
     }
 
     // Update is called once per frame
@@ -94,7 +104,7 @@ public class GraphicsSettingManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Writes every toggle at once; the per-toggle handlers above are not wired in Start.
+    /// Writes every toggle at once.
     /// </summary>
     public void Save()
     {

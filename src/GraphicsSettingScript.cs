@@ -39,11 +39,22 @@ public class GraphicsSettingScript : MonoBehaviour
 
         if (this.antialiasing != null)
         {
-            // This component follows the FXAA setting; the separate AA setting is not read here.
+            // This component follows the FXAA setting; the AA setting goes to the camera below.
             this.antialiasing.enabled = GameSettings.FXAAEnabled;
         }
 
         // Unity's object bool check also treats destroyed components as absent.
+        if (this._camera != null)
+        {
+            this._camera.allowHDR = GameSettings.HDREnabled;
+            this._camera.allowMSAA = GameSettings.AntialiasingEnabled;
+        }
+
+        if (this.tonemapping != null)
+        {
+            this.tonemapping.enabled = GameSettings.HDREnabled;
+        }
+
         if (this.ambientOcclusion)
         {
             this.ambientOcclusion.enabled = GameSettings.SSAOEnabled;
