@@ -11,7 +11,7 @@ static class Program
 
     static void Main()
     {
-        UnityEngine.Random.InitState(4);
+        UnityEngine.Random.InitState(8);
         Scenes.Register();
         SceneManager.LoadScene("Startup");
         Host.Until(() => Scene == "MainMenu");
@@ -63,20 +63,23 @@ static class Program
                 Say("message box: " + (lastAlert = game.messageBox.label.text));
             if (!game.turnPanel.gameObject.activeSelf || turns.Turn == lastTurn || game.turnPanel.label.text == "") continue;
             lastTurn = turns.Turn;
+            Host.Frame();
             Say("turn " + lastTurn + ": " + game.turnPanel.label.text + " (" + game.turnPanel.secondsLabel.text + " s)");
             if (turns.IsMyTurn) PlaceToken(game);
-            else Host.Until(() => turns.Turn != lastTurn || game.continueButton.activeSelf, 400);
+            else if (Host.Until(() => turns.Turn != lastTurn || game.continueButton.activeSelf, 400) && turns.Turn != lastTurn)
+                Say("turn " + lastTurn + " ran out");
         }
         Say("score panel:\n" + game.scorePanel.label.text);
     }
 
-    // Presses the mouse over a token and releases it over the first free field, matching the hand's colours where it can.
+    // Presses the mouse over a token and releases it over a free field, matching the hand's colours where it can.
     static void PlaceToken(GameScript game)
     {
         var camera = Camera.main;
         Host.Until(() => UnityEngine.Object.FindObjectsOfType<TokenScript>().Length > 0);
-        var field = game.desk.GetAvailableFields()[0];
-        var wanted = PhotonNetwork.player.getCardColors()[field.index % 4];
+        var free = game.desk.GetAvailableFields();
+        var field = free[UnityEngine.Random.Range(0, free.Count)];
+        var wanted = PhotonNetwork.player.getCardColors()[UnityEngine.Random.Range(0, 4)];
         var tokens = UnityEngine.Object.FindObjectsOfType<TokenScript>();
         var token = tokens.FirstOrDefault(t => t.cardColor == wanted) ?? tokens[UnityEngine.Random.Range(0, tokens.Length)];
         Host.MoveMouse(camera.WorldToScreenPoint(token.transform.position));
