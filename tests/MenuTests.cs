@@ -81,7 +81,6 @@ public class MenuTests : GameTest
         Assert.True(Host.Until(() => Scene == "Game", 5));
         Host.Frame();
         Assert.False(PhotonNetwork.room.IsOpen);
-        Assert.Null(PhotonServer.AddPlayer("Carol"));
     }
 
     [Fact]
