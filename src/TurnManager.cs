@@ -32,7 +32,7 @@ public class TurnManager : Photon.PunBehaviour
 
     public float RemainingSecondsInTurn
     {
-        get { return Mathf.Clamp(TurnDuration - (float) (PhotonNetwork.time - PhotonNetwork.room.GetTurnStart()), 0f, TurnDuration); }
+        get { return PhotonNetwork.room == null ? 0f : Mathf.Clamp(TurnDuration - (float) (PhotonNetwork.time - PhotonNetwork.room.GetTurnStart()), 0f, TurnDuration); }
     }
 
     public bool IsOver { get { return RemainingSecondsInTurn <= 0f; } }
