@@ -43,6 +43,10 @@ public class LobbyScript : Photon.PunBehaviour
 
     public override void OnJoinedRoom()
     {
+        // A new game starts at 0, whatever a game that was left behind had scored.
+        PhotonNetwork.player.SetScore(0);
+        PhotonNetwork.player.SetRoundScore(0);
+
         if (PhotonNetwork.isMasterClient)
         {
             PhotonNetwork.room.SetGameType(GameTypes.Instance.Selected);

@@ -241,18 +241,31 @@ public class RoundTests : GameTest
     }
 
     [Fact]
-    public void ALeavingPlayerIsAnnouncedAndUnseatedAndLeaveGameClosesTheRoomForAll()
+    public void ALeavingPlayerIsAnnouncedAndUnseatedAndLeaveGameClosesTheRoomForAllAndTheNextGameStartsAt0()
     {
         var game = Join();
+        StartRound(game);
         PhotonServer.RemovePlayer(bob);
         Frames(2);
         Assert.Equal("Bob has left the room", game.messageBox.label.text);
         Assert.Single(game.desk.players);
 
+        PhotonNetwork.player.SetRoundScore(2);
+        PhotonNetwork.player.SetScore(2);
+        Assert.True(game.turnPanel.gameObject.activeSelf);
         Scenes.Press("Leave");
         Assert.Equal("The room has been closed", game.messageBox.label.text);
         Assert.True(Host.Until(() => Scene == "MainMenu", 5));
         Assert.Null(PhotonNetwork.room);
+
+        Host.Frame();
+        Scenes.Press("Play");
+        Host.Until(() => PhotonNetwork.room != null);
+        PhotonServer.AddPlayer("Carol");
+        Host.Until(() => Scene == "Game");
+        Host.Frame();
+        Assert.Equal("0", GameScript.instance.scoreText.text);
+        Assert.Equal("0", GameScript.instance.totalScoreText.text);
     }
 
     [Fact]
