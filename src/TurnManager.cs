@@ -15,7 +15,8 @@ public interface ITurnManagerCallbacks
 
 /// <summary>
 /// Rounds and turns shared by every player: round, turn and the turn's start time live in room properties, so every
-/// client agrees. Turn t belongs to the room's players ordered by ID, at index (t - 1) modulo their count.
+/// client agrees. Turn t begins for the room's players ordered by ID, at index (t - 1) modulo their count, and stays
+/// with that player, whose ID the room keeps beside it, even when another player leaves during it.
 /// </summary>
 public class TurnManager : Photon.PunBehaviour
 {
@@ -37,7 +38,7 @@ public class TurnManager : Photon.PunBehaviour
 
     public bool IsOver { get { return RemainingSecondsInTurn <= 0f; } }
 
-    public bool IsMyTurn { get { return GetPlayerOfTurn(Turn) == PhotonNetwork.player; } }
+    public bool IsMyTurn { get { return PhotonNetwork.room != null && PhotonNetwork.room.GetTurnPlayer() == PhotonNetwork.player; } }
 
     void Update()
     {
@@ -87,7 +88,7 @@ public class TurnManager : Photon.PunBehaviour
         if (turn != null && (int) turn > 0)
         {
             turnOverHandled = false;
-            TurnManagerListener.OnTurnBegins((int) turn, GetPlayerOfTurn((int) turn));
+            TurnManagerListener.OnTurnBegins((int) turn, PhotonNetwork.room.GetTurnPlayer());
         }
     }
 
@@ -104,6 +105,7 @@ public static class TurnExtensions
     public const string RoundKey = "Round";
     public const string TurnKey = "Turn";
     public const string TurnStartKey = "TurnStart";
+    public const string TurnPlayerKey = "TurnPlayer";
 
     public static void setRound(this Room room, int round)
     {
@@ -122,6 +124,7 @@ public static class TurnExtensions
     {
         Hashtable properties = new Hashtable();
         properties[TurnKey] = turn;
+        properties[TurnPlayerKey] = TurnManager.GetPlayerOfTurn(turn).ID;
         if (setStartTime)
         {
             properties[TurnStartKey] = PhotonNetwork.time;
@@ -139,5 +142,11 @@ public static class TurnExtensions
     {
         object start = room.CustomProperties[TurnStartKey];
         return start == null ? 0 : (double) start;
+    }
+
+    public static PhotonPlayer GetTurnPlayer(this Room room)
+    {
+        object id = room.CustomProperties[TurnPlayerKey];
+        return PhotonNetwork.playerList.FirstOrDefault(p => id != null && p.ID == (int) id);
     }
 }

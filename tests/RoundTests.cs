@@ -269,6 +269,36 @@ public class RoundTests : GameTest
     }
 
     [Fact]
+    public void APlayerLeavingDuringAnothersTurnLeavesTheTurnWithItsPlayer()
+    {
+        Boot();
+        Scenes.Press("Play");
+        Host.Until(() => PhotonNetwork.room != null);
+        bob = PhotonServer.AddPlayer("Bob");
+        var carol = PhotonServer.AddPlayer("Carol");
+        Host.Until(() => Scene == "Game");
+        Host.Frame();
+        var game = GameScript.instance;
+        var turns = StartRound(game);
+        var view = game.GetComponent<PhotonView>();
+        Press(TopToken().transform.position);
+        Release(game.desk.GetField(0).transform.position);
+        PhotonServer.Rpc(bob, view, "OnMoveReceived", 2, new[] { (int)CardColor.blue, 1 }, false);
+        PhotonServer.Rpc(carol, view, "OnMoveReceived", 3, new[] { (int)CardColor.red, 2 }, false);
+        Frames(2);
+        Assert.Equal("Your turn", game.turnPanel.label.text);
+
+        PhotonServer.RemovePlayer(carol);
+        Frames(2);
+        Assert.True(turns.IsMyTurn);
+        Press(TopToken().transform.position);
+        Release(game.desk.GetField(3).transform.position);
+        Assert.False(game.desk.GetField(3).IsAvailable());
+        Assert.Equal(5, turns.Turn);
+        Assert.NotEqual("You missed your turn", game.turnPanel.label.text);
+    }
+
+    [Fact]
     public void TheGameEndsAfterItsRoundsOrOnceAPlayerReaches50()
     {
         var game = Join();
