@@ -84,6 +84,33 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void PlayJoinsAnotherPlayersRoomWhoseMasterLoadsTheGameAndBeginsTheTurns()
+    {
+        Boot();
+        var alice = PhotonServer.OpenRoom("Alice", new ExitGames.Client.Photon.Hashtable
+            { { "GameType", (int)GameType.JackBlack }, { "GameEnd", (int)GameEnd.Round3 } });
+        Scenes.Press("Play");
+        Host.Until(() => PhotonNetwork.room != null);
+        Frames(5);
+        Assert.False(PhotonNetwork.isMasterClient);
+        Assert.Equal(GameType.JackBlack, PhotonNetwork.room.GetGameType());
+        Assert.Equal(GameEnd.Round3, PhotonNetwork.room.GetGameEnd());
+        Assert.Equal("MainMenu", Scene);
+
+        PhotonServer.LoadLevel("Game");
+        Assert.True(Host.Until(() => Scene == "Game", 5));
+        Host.Frame();
+        var game = GameScript.instance;
+        Assert.Equal("JackBlack | 3 rounds", game.GameTypeText.text);
+
+        PhotonNetwork.room.SetTurn(1, true);
+        Frames(2);
+        Assert.Equal("Turn of Alice", game.turnPanel.label.text);
+        PhotonServer.Rpc(alice, game.GetComponent<PhotonView>(), "OnMoveReceived", 1, new[] { (int)CardColor.green, 6 }, false);
+        Assert.Equal(CardColor.green, game.desk.GetField(6).Color);
+    }
+
+    [Fact]
     public void GraphicsSettingsShowTheSavedValuesSaveEachChangeAndReachTheCamera()
     {
         Boot();

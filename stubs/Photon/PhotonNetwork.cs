@@ -249,9 +249,25 @@ public static class ScoreExtensions
 }
 
 /// <summary>The service's side, driven by the host: the other players of the local player's room, as the server would
-/// report them.</summary>
+/// report them, and a room that another player opens.</summary>
 public static class PhotonServer
 {
+    /// <summary>Another player opens a room, open for others, holding the room properties it wrote; it is the room's
+    /// master.</summary>
+    public static PhotonPlayer OpenRoom(string masterNickName, Hashtable properties)
+    {
+        var r = new Room { Name = Guid.NewGuid().ToString() };
+        foreach (var p in properties) r.CustomProperties[p.Key] = p.Value;
+        PhotonNetwork.rooms.Add(r);
+        return r.Enter(new PhotonPlayer { NickName = masterNickName });
+    }
+
+    /// <summary>The room's master loads a level: a client that syncs its scene with the master's loads it too.</summary>
+    public static void LoadLevel(string levelName)
+    {
+        PhotonNetwork.Later(() => { if (PhotonNetwork.automaticallySyncScene) SceneManager.LoadScene(levelName); });
+    }
+
     /// <summary>Another player joins the current room; null when the room takes nobody new.</summary>
     public static PhotonPlayer AddPlayer(string nickName)
     {
