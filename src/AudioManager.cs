@@ -18,13 +18,13 @@ public class AudioManager : MonoBehaviour
 
     public void Play(AudioClip clip)
     {
-        audioSource.PlayOneShot(clip, GameSettings.volume);
+        PlayWithPitch(clip, 1f);
     }
 
     public void PlayWithPitch(AudioClip clip, float pitch)
     {
         audioSource.pitch = pitch;
-        Play(clip);
+        audioSource.PlayOneShot(clip, GameSettings.volume);
     }
 
     public void PlayClick()

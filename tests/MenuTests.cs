@@ -165,7 +165,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void SoundsReachTheAudioSourceAtTheSavedVolumeAndTheBurstRisesInPitch()
+    public void SoundsReachTheAudioSourceAtTheSavedVolumeAndTheBurstRisesInPitchAndAClickAfterPlaysAt1()
     {
         Boot();
         GameSettings.volume = 0.5f;
@@ -181,6 +181,7 @@ public class MenuTests : GameTest
 
         AudioManager.instance.PlayClick();
         Assert.Equal("click", played.Last().Item1.name);
+        Assert.Equal(1f, played.Last().Item3);
         Assert.All(played, p => Assert.Equal(0.5f, p.Item2));
     }
 
