@@ -38,9 +38,6 @@ public class GameEndScript : Photon.PunBehaviour {
 
             index++;
         }
-
-        // Reset Score After Game
-        PhotonNetwork.player.SetScore(0);
     }
 	void Update () {
     }
@@ -72,6 +69,8 @@ public class GameEndScript : Photon.PunBehaviour {
 
 	[PunRPC]
 	public void GoToGame() {
+		// Reset Score After Game: not in Start, where slower clients would still read it for their ranking
+		PhotonNetwork.player.SetScore(0);
 		PhotonNetwork.LoadLevel("Game");
 	}
 }

@@ -230,10 +230,12 @@ public class RoundTests : GameTest
         Assert.Equal(new[] { "Bob", "1" }, end.playerTexts.Take(2).Select(t => t.text));
         Assert.Equal(new[] { "30", "10" }, end.playerScores.Take(2).Select(t => t.text));
         Assert.False(end.playerTexts[2].gameObject.activeSelf);
-        Assert.Equal(0, PhotonNetwork.player.GetScore());
+        Assert.Equal(10, PhotonNetwork.player.GetScore());
 
         Scenes.Press("Revange");
         Assert.True(Host.Until(() => Scene == "Game", 5));
+        Host.Frame();
+        Assert.Equal("0", GameScript.instance.totalScoreText.text);
         SceneManager.LoadScene("GameEnd");
         Frames(2);
         Scenes.Press("BackToMainMenu");
