@@ -282,5 +282,7 @@ public class MenuTests : GameTest
         Host.Frame();
         Assert.True(card == null);
         Assert.True(once == null);
+        Assert.NotNull(Four.GetInstance().gameObject);
+        Assert.Same(Four.GetInstance(), Four.GetInstance());
     }
 }

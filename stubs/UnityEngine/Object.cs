@@ -78,7 +78,7 @@ namespace UnityEngine
         public bool CompareTag(string tag) { return this.tag == tag; }
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-        public T AddComponent<T>() where T : Component, new() { return Host.Attach(this, new T()); }
+        public T AddComponent<T>() where T : Component { return Host.Attach(this, (T)Activator.CreateInstance(typeof(T), true)); }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             return Host.scene.Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
