@@ -333,9 +333,7 @@ public class DeskScript : MonoBehaviour {
         var explosionForce = 5f;
         var radius = 4f;
 
-        // The overlap radius is explosionForce (5), not radius (4); the value passed as force also
-        // sets how far the blast reaches.
-        Collider[] colliders = Physics.OverlapSphere(lastField.transform.position, explosionForce, (int)explosionLayers);
+        Collider[] colliders = Physics.OverlapSphere(lastField.transform.position, radius, (int)explosionLayers);
 
         // A small offset keeps the blast from sitting exactly on the field centre.
         var explosionPosition = lastField.transform.position + new Vector3(0.1f, 0f, 0.1f);
@@ -351,11 +349,11 @@ public class DeskScript : MonoBehaviour {
                 if (nearbyObject.GetComponent<FieldScript>() != null)
                 {
                     // Fields get 0.5 as the last argument and other objects get 0.
-                    ead.PerformAndDestroy(radius, explosionPosition, explosionForce, 0.5f);
+                    ead.PerformAndDestroy(explosionForce, explosionPosition, radius, 0.5f);
                 }
                 else
                 {
-                    ead.PerformAndDestroy(radius, explosionPosition, explosionForce, 0f);
+                    ead.PerformAndDestroy(explosionForce, explosionPosition, radius, 0f);
                 }
             }
         }

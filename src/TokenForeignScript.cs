@@ -48,6 +48,7 @@ public class TokenForeignScript : MonoBehaviour {
             elapsedTime += Time.deltaTime;
             yield return new WaitForEndOfFrame();
         }
+        transform.localScale = endScale;
     }
 
 	public IEnumerator HideCoroutine()
