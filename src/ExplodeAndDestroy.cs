@@ -4,18 +4,18 @@ using UnityEngine;
 
 public class ExplodeAndDestroy : MonoBehaviour {
     public void Perform(float blastForce, Vector3 blastPoint, float blastRadius) {
-        StartCoroutine(MyRoutine(blastForce, blastPoint, blastRadius, 0));
+        StartCoroutine(ExplodeCoroutine(blastForce, blastPoint, blastRadius, 0));
     }
 
     public void PerformAndDestroy(float blastForce, Vector3 blastPoint, float blastRadius, float destroyAfter) {
-        StartCoroutine(MyRoutine(blastForce, blastPoint, blastRadius, destroyAfter));
+        StartCoroutine(ExplodeCoroutine(blastForce, blastPoint, blastRadius, destroyAfter));
     } 
 
     /// <summary>
     /// Turns the token into a falling physics body before pushing it, otherwise the impulse would
     /// have no effect on a kinematic body.
     /// </summary>
-    IEnumerator MyRoutine(float blastForce, Vector3 blastPoint, float blastRadius, float destroyAfter) {
+    IEnumerator ExplodeCoroutine(float blastForce, Vector3 blastPoint, float blastRadius, float destroyAfter) {
         Rigidbody body = GetComponent<Rigidbody>();
         body.isKinematic = false;
         body.useGravity = true;
