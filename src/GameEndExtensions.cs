@@ -20,8 +20,7 @@ public static class GameEndExtensions {
         object value;
         // A room without the key falls back to Round5.
         if (room.CustomProperties.TryGetValue("GameEnd", out value)) {
-            int score = (int) value;
-            return (GameEnd) score;
+            return (GameEnd) (int) value;
         }
         return GameEnd.Round5;
     }

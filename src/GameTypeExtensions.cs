@@ -22,11 +22,10 @@ public static class GameTypeExtensions
     /// </summary>
     public static GameType GetGameType(this Room room)
     {
-        object _gameType;
-        if (room.CustomProperties.TryGetValue("GameType", out _gameType))
+        object gameType;
+        if (room.CustomProperties.TryGetValue("GameType", out gameType))
         {
-            int result = (int) _gameType;
-            return (GameType) result;
+            return (GameType) (int) gameType;
         }
         else
         {
