@@ -37,7 +37,7 @@ public class CameraAspectRatio : MonoBehaviour
         float maxAspect = 16.0f / 9.0f;
         float minAspect = 1.6f;
 
-        float windowaspect = (float)Screen.width / (float)Screen.height;
+        float windowaspect = (float)Screen.width / Screen.height;
         // Fraction of screen height a 16:9 viewport fills; at 4:3 (1.333) it is 0.75, leaving
         // 0.125 bars top and bottom.
         float scaleheight = windowaspect / maxAspect;
@@ -80,7 +80,7 @@ public class CameraAspectRatio : MonoBehaviour
                 Rect rect = camera.rect;
                 // Camera.rect is in normalized viewport units, so any value of 1 or more covers
                 // the whole screen.
-                rect.width = Screen.width; ;
+                rect.width = Screen.width;
                 rect.height = Screen.height;
                 rect.x = 0;
                 rect.y = 0;

@@ -34,7 +34,7 @@ public class CardSpawnScript : MonoBehaviour {
 
                 // This changes the prefab asset itself so the new instance inherits startScale.
                 cardPrefab.transform.localScale = startScale;
-                GameObject cardObject = GameObject.Instantiate(cardPrefab, spawnPos, UnityEngine.Random.rotation) as GameObject;
+                GameObject cardObject = GameObject.Instantiate(cardPrefab, spawnPos, UnityEngine.Random.rotation);
 
                 CardScript card = cardObject.GetComponent<CardScript>();
                 card.color = CardColors.Random();

@@ -36,10 +36,10 @@ public class CardSpawnStreamScript : MonoBehaviour {
             if (Time.time > nextSpawn) {
 
                 // Pitch climbs from 0 toward 1 as the burst fills up.
-                AudioManager.instance.PlayWithPitch(audioClip, (float) cards.Count / (float) spawnCount);
+                AudioManager.instance.PlayWithPitch(audioClip, (float) cards.Count / spawnCount);
 
                 cardPrefab.transform.localScale = startScale;
-                GameObject cardObject = GameObject.Instantiate(cardPrefab, transform.position, transform.rotation) as GameObject;
+                GameObject cardObject = GameObject.Instantiate(cardPrefab, transform.position, transform.rotation);
 
                 CardScript card = cardObject.GetComponent<CardScript>();
                 card.color = CardColors.Random();

@@ -333,7 +333,7 @@ public class DeskScript : MonoBehaviour {
         var explosionForce = 5f;
         var radius = 4f;
 
-        Collider[] colliders = Physics.OverlapSphere(lastField.transform.position, radius, (int)explosionLayers);
+        Collider[] colliders = Physics.OverlapSphere(lastField.transform.position, radius, explosionLayers);
 
         // A small offset keeps the blast from sitting exactly on the field centre.
         var explosionPosition = lastField.transform.position + new Vector3(0.1f, 0f, 0.1f);

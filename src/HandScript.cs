@@ -36,7 +36,7 @@ public class HandScript : MonoBehaviour
 	{
 		for (int i = 0; i < count; i++)
 		{
-			var cardGameObject = (GameObject) Instantiate(cardPrefab);
+			var cardGameObject = Instantiate(cardPrefab);
 			var card = cardGameObject.GetComponent<CardScript>();
 			card.color = CardColors.Random();
 			

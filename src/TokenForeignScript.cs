@@ -23,8 +23,7 @@ public class TokenForeignScript : MonoBehaviour {
 	[PunRPC]
 	public void ChangeColor (int color) {
 		// The colour arrives over the network as an int and is cast back to the enum.
-		CardColor c = (CardColor)color;
-		GetComponent<Renderer>().material.color = CardColors.MaterialColor(c);
+		GetComponent<Renderer>().material.color = CardColors.MaterialColor((CardColor)color);
 		StartCoroutine(Appear());
 	}
 

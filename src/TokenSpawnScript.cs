@@ -34,7 +34,7 @@ public class TokenSpawnScript : MonoBehaviour {
                 tokenPrefab,
                 transform.position + Vector3.up * (0.6f * tokens.Count / spawnCount),
                 Quaternion.identity
-            ) as GameObject;
+            );
             token.transform.localScale = tokenScale;
 			token.GetComponent<TokenScript>().SetCardColor(spawnColor);
             tokens.Add(token);
