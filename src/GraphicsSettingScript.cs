@@ -43,7 +43,6 @@ public class GraphicsSettingScript : MonoBehaviour
             this.antialiasing.enabled = GameSettings.FXAAEnabled;
         }
 
-        // Unity's object bool check also treats destroyed components as absent.
         if (this._camera != null)
         {
             this._camera.allowHDR = GameSettings.HDREnabled;
@@ -55,6 +54,7 @@ public class GraphicsSettingScript : MonoBehaviour
             this.tonemapping.enabled = GameSettings.HDREnabled;
         }
 
+        // Unity's object bool check also treats destroyed components as absent.
         if (this.ambientOcclusion)
         {
             this.ambientOcclusion.enabled = GameSettings.SSAOEnabled;
