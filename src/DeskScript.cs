@@ -217,13 +217,13 @@ public class DeskScript : MonoBehaviour {
         // Squares
         for (int i = 0; i < 3; i++) {
             for (int j = 0; j < 3; j++) {
-                score += this.GetScoreForSquare(combination, i, j) ? 4 : 0;
+                score += this.MatchSquare(combination, i, j) ? 4 : 0;
             }
         }
 
         // The centre square (1,1) is already in the 3x3 loop above, so this adds a second 4 on top
         // of it.
-        score += this.GetScoreForSquare(combination, 1, 1) ? 4 : 0;
+        score += this.MatchSquare(combination, 1, 1) ? 4 : 0;
 
         // Lines
         for (int i = 0; i < 4; i++) {
@@ -236,7 +236,7 @@ public class DeskScript : MonoBehaviour {
         return score;
     }
 
-    private bool GetScoreForSquare(CardColor[] combination, int x, int y) {
+    private bool MatchSquare(CardColor[] combination, int x, int y) {
         // x and y must be in 0..2, or x+1 or y+1 falls off the array.
         var checkFields = new Vector2[] { new Vector2(x, y), new Vector2(x, y + 1), new Vector2(x + 1, y), new Vector2(x + 1, y + 1) };
         return this.MatchCombinantion(combination, this.GetColorsForFields(checkFields));
